@@ -1,0 +1,6 @@
+public class Global
+{
+	public Global ()
+	{
+	}
+}
