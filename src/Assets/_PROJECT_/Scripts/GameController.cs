@@ -111,6 +111,10 @@ public class GameController : MonoBehaviour {
 		lightController = (LightController)lightObj.GetComponent (typeof(LightController));
 
 		pauseBttnPressed = mainMenuBttnPressed = false;
+
+		pauseButton.onClick.AddListener (OnPauseBttnClick);
+		continueButton.onClick.AddListener (OnContinueBttnClicked);
+		mainMenuButton.onClick.AddListener (OnMainMenuBttnClicked);
 	}
 
 	void FixedUpdate() {
