@@ -38,10 +38,10 @@ public static class Program
 	// a pointer press or release on a button's object, given to its handler
 	private static void press (string name, bool down) {
 		GameObject obj = GameObject.Find (name);
-		PointerEventData eventData = new PointerEventData { selectedObject = obj };
 		if (obj == null) {
 			return;
 		}
+		PointerEventData eventData = new PointerEventData { selectedObject = obj };
 		if (down) {
 			obj.GetComponent<IPointerDownHandler> ().OnPointerDown (eventData);
 		} else {
@@ -64,7 +64,7 @@ public static class Program
 		}
 		int lightsOn = 0;
 		for (int i = 1; i <= 3; i++) {
-			lightsOn += GameObject.Find ("red light" + i) != null ? 1 : 0;
+			lightsOn += Scenes.trafficLight.transform.FindChild ("red light" + i).gameObject.activeSelf ? 1 : 0;
 		}
 		AbstractCarController player = Scenes.cars [0];
 		Rigidbody2D body = player.GetComponent<Rigidbody2D> ();
