@@ -70,10 +70,10 @@ public static class Program
 		Rigidbody2D body = player.GetComponent<Rigidbody2D> ();
 		Vector3 up = player.transform.up;
 		Vector3 camera = Camera.main.transform.position;
-		status += string.Format (" | red lights {0}, ready {1} | pause window {2} | HUD {3}", lightsOn, Scenes.trafficLight.isReady, Scenes.pauseWindow.activeSelf ? "shows" : "hidden", Scenes.lab.activeSelf ? "shows" : "hidden");
-		status += string.Format ("\n  player at ({0:0.0}, {1:0.0}), speed {2:0.0}, heading {3:0}° | camera at ({4:0.0}, {5:0.0}) | lap sprite {6}, rank sprite {7}", player.transform.position.x, player.transform.position.y, body.velocity.magnitude, Math.Atan2 (-up.x, up.y) * Mathf.Rad2Deg, camera.x, camera.y, spriteName (Scenes.labNumber), spriteName (Scenes.rankNumber));
+		status += string.Format (" | red lights {0}, ready {1} | pause window {2} | HUD {3}", lightsOn, Scenes.trafficLight.isReady, Scenes.pauseWindow.activeSelf ? "shows" : "hidden", Scenes.lap.activeSelf ? "shows" : "hidden");
+		status += string.Format ("\n  player at ({0:0.0}, {1:0.0}), speed {2:0.0}, heading {3:0}° | camera at ({4:0.0}, {5:0.0}) | lap sprite {6}, rank sprite {7}", player.transform.position.x, player.transform.position.y, body.velocity.magnitude, Math.Atan2 (-up.x, up.y) * Mathf.Rad2Deg, camera.x, camera.y, spriteName (Scenes.lapNumber), spriteName (Scenes.rankNumber));
 		foreach (AbstractCarController car in Scenes.cars) {
-			status += string.Format ("\n  {0}: lap {1}, road {2}, drag {3}", car.gameObject.tag, car.getCurrentLab (), car.getCurrentRoadIndex (), car.GetComponent<Rigidbody2D> ().drag);
+			status += string.Format ("\n  {0}: lap {1}, road {2}, drag {3}", car.gameObject.tag, car.getCurrentLap (), car.getCurrentRoadIndex (), car.GetComponent<Rigidbody2D> ().drag);
 		}
 		return status;
 	}

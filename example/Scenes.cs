@@ -10,7 +10,7 @@ public static class Scenes
 
 	// what the example's status reads back
 	public static LightController trafficLight;
-	public static GameObject pauseWindow, lab, labNumber, rankNumber;
+	public static GameObject pauseWindow, lap, lapNumber, rankNumber;
 	public static AbstractCarController[] cars;
 
 	public static void register () {
@@ -38,10 +38,10 @@ public static class Scenes
 			gameController.numberSprite [i] = new Sprite { name = i.ToString () };
 		}
 
-		lab = uiObject ("lab", null, 60, 30);
-		labNumber = uiObject ("lab number", null, 30, 30);
+		lap = uiObject ("lab", null, 60, 30);
+		lapNumber = uiObject ("lab number", null, 30, 30);
 		rankNumber = uiObject ("rank number", null, 30, 30);
-		foreach (GameObject hud in new GameObject[] { lab, labNumber, uiObject ("rank", null, 80, 30), rankNumber }) {
+		foreach (GameObject hud in new GameObject[] { lap, lapNumber, uiObject ("rank", null, 80, 30), rankNumber }) {
 			hud.AddComponent<Image> ();
 		}
 

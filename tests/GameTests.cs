@@ -116,7 +116,7 @@ public class GameTests
 				Assert.True (Scenes.cars [car].getNumberOfBlocksRan () > blocksRan [car]);
 			}
 		}
-		Assert.All (Scenes.cars [1..], car => Assert.Equal (1, car.getCurrentLab ()));
+		Assert.All (Scenes.cars [1..], car => Assert.Equal (1, car.getCurrentLap ()));
 	}
 
 	[Fact]
@@ -143,8 +143,8 @@ public class GameTests
 			run (1);
 			player.transform.position = tileZero;
 			run (2);
-			Assert.Equal (fromTileAndLap [1], player.getCurrentLab ());
-			Assert.Equal (fromTileAndLap [1].ToString (), Scenes.labNumber.GetComponent<Image> ().sprite.name);
+			Assert.Equal (fromTileAndLap [1], player.getCurrentLap ());
+			Assert.Equal (fromTileAndLap [1].ToString (), Scenes.lapNumber.GetComponent<Image> ().sprite.name);
 		}
 	}
 
@@ -179,7 +179,7 @@ public class GameTests
 		run (RACE_START_STEPS, "scene1");
 		GameObject.Find ("Pause Button").GetComponent<Button> ().onClick.Invoke ();
 		GameObject.Find ("Main Menu Button").GetComponent<Button> ().onClick.Invoke ();
-		Assert.False (Scenes.lab.activeSelf || Scenes.rankNumber.activeSelf);
+		Assert.False (Scenes.lap.activeSelf || Scenes.rankNumber.activeSelf);
 		Assert.True (GameObject.Find ("Left Button").transform.position.x < 0);
 		run (FADE_STEPS);
 		Assert.Equal ("main menu scene", Engine.scene);

@@ -13,7 +13,7 @@ public class AbstractCarController : MonoBehaviour
 	protected Vector2 goalVector;
 	protected float prevAndCurrVelocityAngle;
 	protected Vector3 crossProductVector;
-	protected int currentLab;
+	protected int currentLap;
 	protected int currentRoadIndex;
 	protected int previousRoadIndex;
 	protected Rigidbody2D rigidbody2D;
@@ -37,7 +37,7 @@ public class AbstractCarController : MonoBehaviour
 	protected void Start () {
 		isReady = false;
 		accumulatedTime = 0.0f;
-		currentLab = currentRoadIndex = previousRoadIndex = 0;
+		currentLap = currentRoadIndex = previousRoadIndex = 0;
 
 		rigidbody2D = GetComponent<Rigidbody2D> ();	
 
@@ -164,7 +164,7 @@ public class AbstractCarController : MonoBehaviour
 			if (currentRoadIndex == 0) {
 				// if the car has passed the last or second-to-last road index just before road index 0, then increase the number of laps ran 
 				if (previousRoadIndex == numberOfRoadIndices - 1 || previousRoadIndex == numberOfRoadIndices - 2) {
-					currentLab++;
+					currentLap++;
 				}
 			}
 			previousRoadIndex = currentRoadIndex;
@@ -183,15 +183,15 @@ public class AbstractCarController : MonoBehaviour
 	}
 
 	public int getNumberOfBlocksRan() {
-		return currentLab * gameController.getTotalNumberOfRoadIndices () + currentRoadIndex;
+		return currentLap * gameController.getTotalNumberOfRoadIndices () + currentRoadIndex;
 	}
 
 	public int getCurrentRoadIndex() {
 		return currentRoadIndex;
 	}
 
-	public int getCurrentLab() {
-		return currentLab;
+	public int getCurrentLap() {
+		return currentLap;
 	}
 
 	public void pause(bool isPaused) {

@@ -23,9 +23,9 @@ public class GameController : MonoBehaviour {
 	private FadingController fadingController;	
 
 	// GUI Texts
-	private GameObject labObj;
+	private GameObject lapObj;
 	private GameObject rankObj;
-	private GameObject labNumberObj;
+	private GameObject lapNumberObj;
 	private GameObject rankNumberObj;
 
 	private bool pauseBttnPressed;
@@ -50,27 +50,27 @@ public class GameController : MonoBehaviour {
 	}
 
 	private void setupGuiComponentsPositions() {
-		labObj = GameObject.Find ("lab");
-		labNumberObj = GameObject.Find ("lab number");
+		lapObj = GameObject.Find ("lab");
+		lapNumberObj = GameObject.Find ("lab number");
 		rankObj = GameObject.Find ("rank");
 		rankNumberObj = GameObject.Find ("rank number");
 
-		float labScale, labTextObjWidth, rankTextObjWidth;
-		labScale = labObj.GetComponent<RectTransform> ().localScale.x;
-		labTextObjWidth = labScale * labObj.GetComponent<RectTransform> ().rect.width;
-		rankTextObjWidth = labScale * rankObj.GetComponent<RectTransform> ().rect.width;	
-		float labNumberBorder = (rankTextObjWidth  - labTextObjWidth) / 2;
+		float lapScale, lapTextObjWidth, rankTextObjWidth;
+		lapScale = lapObj.GetComponent<RectTransform> ().localScale.x;
+		lapTextObjWidth = lapScale * lapObj.GetComponent<RectTransform> ().rect.width;
+		rankTextObjWidth = lapScale * rankObj.GetComponent<RectTransform> ().rect.width;	
+		float lapNumberBorder = (rankTextObjWidth  - lapTextObjWidth) / 2;
 
-		float labNumberScale, labNumberObjWidth;
-		labNumberScale = labNumberObj.GetComponent<RectTransform> ().localScale.x;
-		labNumberObjWidth = labNumberScale * labNumberObj.GetComponent<RectTransform> ().rect.width;
+		float lapNumberScale, lapNumberObjWidth;
+		lapNumberScale = lapNumberObj.GetComponent<RectTransform> ().localScale.x;
+		lapNumberObjWidth = lapNumberScale * lapNumberObj.GetComponent<RectTransform> ().rect.width;
 
 		rankObj.transform.localPosition = new Vector2 (Screen.width / 2f - 100, Screen.height / 2f - 20);
-		rankNumberObj.transform.localPosition = new Vector2 (rankObj.transform.localPosition.x + (rankTextObjWidth + labNumberObjWidth) / 2, rankObj.transform.localPosition.y - 1);
+		rankNumberObj.transform.localPosition = new Vector2 (rankObj.transform.localPosition.x + (rankTextObjWidth + lapNumberObjWidth) / 2, rankObj.transform.localPosition.y - 1);
 
 		// initial position for lap information
-		labObj.transform.localPosition = new Vector2(rankObj.transform.localPosition.x - labNumberBorder, rankObj.transform.localPosition.y - 30);
-		labNumberObj.transform.localPosition = new Vector2 (labObj.transform.localPosition.x + (labTextObjWidth + labNumberObjWidth) / 2, labObj.transform.localPosition.y - 1);
+		lapObj.transform.localPosition = new Vector2(rankObj.transform.localPosition.x - lapNumberBorder, rankObj.transform.localPosition.y - 30);
+		lapNumberObj.transform.localPosition = new Vector2 (lapObj.transform.localPosition.x + (lapTextObjWidth + lapNumberObjWidth) / 2, lapObj.transform.localPosition.y - 1);
 	}
 
 	void Awake() {
@@ -168,7 +168,7 @@ public class GameController : MonoBehaviour {
 			
 		if (numberSprite != null && numberSprite.Length == 10) {
 			rankNumberObj.GetComponent<Image>().sprite = numberSprite [rank];
-			labNumberObj.GetComponent<Image>().sprite = numberSprite[carPlayerController.getCurrentLab()];
+			lapNumberObj.GetComponent<Image>().sprite = numberSprite[carPlayerController.getCurrentLap()];
 		}
 	}
 
@@ -225,8 +225,8 @@ public class GameController : MonoBehaviour {
 		mainMenuBttnPressed = true;
 		pauseWindow.SetActive (false);
 
-		labObj.SetActive (false);
-		labNumberObj.SetActive (false);
+		lapObj.SetActive (false);
+		lapNumberObj.SetActive (false);
 		rankObj.SetActive (false);
 		rankNumberObj.SetActive (false);
 		buttonHandler.makeButtonsDisappear ();
