@@ -1,4 +1,4 @@
-// Each job of shared/JOBS.md, driven as the game joins the scripts: the example's scenes on the stand-in's loop, input as the example gives it.
+// The game played as a user plays it: the example's scenes on the stand-in's loop, input as the example gives it.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
